@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using wp8skinswitcher.Model;
@@ -8,8 +9,25 @@ namespace wp8skinswitcher.ViewModel
     /// <summary>
     /// The UI logic for the Main page.
     /// </summary>
-    public class MainViewModel : ViewModelBase
+    public class MainViewModel : ViewModelBase, INotifyPropertyChanging
     {
+        /// <summary>
+        /// Occurs before a property value changes.
+        /// </summary>
+        public event PropertyChangingEventHandler PropertyChanging;
+
+        /// <summary>
+        /// Raises the PropertyChanging event for the given property name.
+        /// </summary>
+        protected void RaisePropertyChanging(string propertyName)
+        {
+            var handler = PropertyChanging;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangingEventArgs(propertyName));
+            }
+        }
+
         /// <summary>
         /// The <see cref="WvgaPhones" /> property's name.
         /// </summary>

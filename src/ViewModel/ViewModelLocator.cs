@@ -10,7 +10,7 @@
 */
 
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using wp8skinswitcher.Model;
 
 namespace wp8skinswitcher.ViewModel

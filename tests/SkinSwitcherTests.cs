@@ -83,6 +83,8 @@ namespace wp8skinswitcher.Tests
             Assert.Equal(new[] { "Back", "Start", "Search" }, buttons.Select(b => b.GetAttribute("ToolTip")));
             Assert.EndsWith("- Done!", (string)typeof(MainViewModel).GetProperty(statusName).GetValue(main));
             Assert.Same(skin, typeof(MainViewModel).GetProperty(selectedName).GetValue(main));
+            typeof(MainViewModel).GetProperty(selectedName).SetValue(main, null);
+            Assert.Same(skin, typeof(MainViewModel).GetProperty(selectedName).GetValue(main));
             foreach (string other in Resolutions.Where(r => r != resolution))
             {
                 Assert.Equal(before[other], File.ReadAllText(SettingsFile(folder, other)));

@@ -229,12 +229,15 @@ namespace wp8skinswitcher.ViewModel
             _phoneService = phoneService;
 
             // With PhoneSkinService the callback runs synchronously, so all three lists are filled
-            // before the constructor returns. On error the lists stay empty and no status text is
-            // set.
+            // before the constructor returns. On error the lists stay empty and each status text
+            // shows the error.
             _phoneService.GetPhoneSkins((phoneSkins, error) =>
             {
                 if (error != null)
+                {
+                    StatusTextWvga = StatusTextWxga = StatusText720p = "Error loading skins: " + error.Message;
                     return;
+                }
 
                 // Each filter keeps the service's ordering; the sequence is enumerated, and
                 // sorted, once per list.
@@ -262,8 +265,9 @@ namespace wp8skinswitcher.ViewModel
             set
             {
                 // Picking the already selected skin again does not rewrite the file; another skin
-                // must be chosen first.
-                if (_selectedWvga == value)
+                // must be chosen first. A cleared (null) selection has no skin to write and is
+                // ignored, so the last skin written stays selected.
+                if (_selectedWvga == value || value == null)
                 {
                     return;
                 }
@@ -313,7 +317,7 @@ namespace wp8skinswitcher.ViewModel
                 // Same flow as SelectedWvga, reporting through StatusText720p; choosing here does
                 // not clear the selections in the other lists, and each write only touches this
                 // resolution's file.
-                if (_selected720 == value)
+                if (_selected720 == value || value == null)
                 {
                     return;
                 }
@@ -356,7 +360,7 @@ namespace wp8skinswitcher.ViewModel
             {
                 // Same flow as SelectedWvga, reporting through StatusTextWxga and rewriting only
                 // the 768x1280 settings file.
-                if (_selectedWxga == value)
+                if (_selectedWxga == value || value == null)
                 {
                     return;
                 }

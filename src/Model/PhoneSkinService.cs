@@ -299,32 +299,32 @@ namespace wp8skinswitcher.Model
 
             // Every skin gets the same three buttons in this order, whatever buttons the file had
             // before; the values are written exactly as given.
-            XmlNode buttonBack = doc.CreateElement("Button");
+            XmlElement buttonBack = doc.CreateElement("Button");
 
             //ADD new attributes
-            ((XmlElement)buttonBack).SetAttribute("MappingColor", "0xF7941D");
-            ((XmlElement)buttonBack).SetAttribute("OnClick", "0x1B");
-            ((XmlElement)buttonBack).SetAttribute("ToolTip", "Back");
+            buttonBack.SetAttribute("MappingColor", "0xF7941D");
+            buttonBack.SetAttribute("OnClick", "0x1B");
+            buttonBack.SetAttribute("ToolTip", "Back");
 
             //append to Buttons node as child
             buttonsNode.AppendChild(buttonBack);
 
-            XmlNode buttonStart = doc.CreateElement("Button");
+            XmlElement buttonStart = doc.CreateElement("Button");
 
             //ADD new attributes
-            ((XmlElement)buttonStart).SetAttribute("MappingColor", "0x66CC66");
-            ((XmlElement)buttonStart).SetAttribute("OnClick", "0x71");
-            ((XmlElement)buttonStart).SetAttribute("ToolTip", "Start");
+            buttonStart.SetAttribute("MappingColor", "0x66CC66");
+            buttonStart.SetAttribute("OnClick", "0x71");
+            buttonStart.SetAttribute("ToolTip", "Start");
 
             //append to Buttons node as child
             buttonsNode.AppendChild(buttonStart);
 
-            XmlNode buttonSearch = doc.CreateElement("Button");
+            XmlElement buttonSearch = doc.CreateElement("Button");
 
             //ADD new attributes
-            ((XmlElement)buttonSearch).SetAttribute("MappingColor", "0xA0410D");
-            ((XmlElement)buttonSearch).SetAttribute("OnClick", "0x72");
-            ((XmlElement)buttonSearch).SetAttribute("ToolTip", "Search");
+            buttonSearch.SetAttribute("MappingColor", "0xA0410D");
+            buttonSearch.SetAttribute("OnClick", "0x72");
+            buttonSearch.SetAttribute("ToolTip", "Search");
 
             //append to Buttons node as child
             buttonsNode.AppendChild(buttonSearch);

@@ -1,7 +1,7 @@
 /*
   In App.xaml:
   <Application.Resources>
-      <vm:ViewModelLocator xmlns:vm="clr-namespace:wp8skinswitcher"
+      <vm:ViewModelLocator xmlns:vm="clr-namespace:wp8skinswitcher.ViewModel"
                            x:Key="Locator" />
   </Application.Resources>
   
